@@ -1,0 +1,9 @@
+namespace Navigator
+{
+    public enum NavButtonState
+    {
+        Normal,
+        Hot,
+        Selected
+    };
+}

@@ -1,0 +1,8 @@
+namespace Navigator
+{
+	public class sccSettings
+	{
+		public bool Collapsed;
+		public int SplitterPosition;
+	}
+}

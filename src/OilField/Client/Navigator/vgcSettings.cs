@@ -1,0 +1,8 @@
+namespace Navigator
+{
+	public class vgcSettings
+	{
+		public int RecordWidth;
+		public int RowHeaderWidth;
+	}
+}

@@ -628,11 +628,11 @@ namespace Navigator
                         else
                             if (e.Button is NavigatorCustomButton && e.Button.Tag != null && e.Button.Tag.Equals(tagCreateCopyRow))
                             focusedObject = DoCreateCopyRow(gc);
-                        // Обновляем данные в компонентах
-                        UpdateGrid(gc);
                         // Указываем активный объект
                         if (focusedObject != null)
                             FocusObjectInGrid(gc, focusedObject);
+                        // Обновляем данные в компонентах
+                        UpdateGrid(gc);
                     }
                     finally
                     {

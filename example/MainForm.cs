@@ -27,7 +27,7 @@ namespace NavigatorExample
             UpdateTitle();
             Load += (s, e) => { ucNavigator.LoadItemsSettings(); Application.Idle += Application_Idle; };
             FormClosing += MainForm_FormClosing;
-            FormClosed += (s, e) => Application.Idle -= Application_Idle;
+            Disposed += (s, e) => Application.Idle -= Application_Idle;
         }
 
         private static DataManager CreateData(out Contract contract)

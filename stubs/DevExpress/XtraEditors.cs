@@ -20,12 +20,9 @@ namespace DevExpress.XtraEditors.Controls
         public Image Image { get; set; }
     }
 
-    public class EditorButtonCollection : Collection<EditorButton>
+    public class EditorButtonCollection : OwnedCollection<EditorButton>
     {
-        public void AddRange(EditorButton[] buttons)
-        {
-            foreach (EditorButton button in buttons) Add(button);
-        }
+        public EditorButtonCollection() : base(button => { }) { }
     }
 
     public class ButtonPressedEventArgs : EventArgs
@@ -77,6 +74,24 @@ namespace DevExpress.XtraEditors.Repository
 
 namespace DevExpress.XtraEditors
 {
+    // A collection whose owner takes each item added to it
+    public class OwnedCollection<T> : Collection<T>
+    {
+        private readonly Action<T> added;
+        internal OwnedCollection(Action<T> added) { this.added = added; }
+
+        public void AddRange(T[] items)
+        {
+            foreach (T item in items) Add(item);
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            added(item);
+        }
+    }
+
     public class AppearanceObject
     {
         public AppearanceObject() { Options = new AppearanceOptions(); }
@@ -376,21 +391,9 @@ namespace DevExpress.XtraEditors
         public NavigatorCustomButton() : base(NavigatorButtonType.Custom, null) { }
     }
 
-    public class NavigatorCustomButtonCollection : Collection<NavigatorCustomButton>
+    public class NavigatorCustomButtonCollection : OwnedCollection<NavigatorCustomButton>
     {
-        private readonly ControlNavigator navigator;
-        internal NavigatorCustomButtonCollection(ControlNavigator navigator) { this.navigator = navigator; }
-
-        public void AddRange(NavigatorCustomButton[] buttons)
-        {
-            foreach (NavigatorCustomButton button in buttons) Add(button);
-        }
-
-        protected override void InsertItem(int index, NavigatorCustomButton item)
-        {
-            base.InsertItem(index, item);
-            navigator.AddButton(item);
-        }
+        internal NavigatorCustomButtonCollection(ControlNavigator navigator) : base(navigator.AddButton) { }
     }
 
     public class ControlNavigatorButtons

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -100,21 +99,9 @@ namespace DevExpress.XtraGrid.Columns
         public void UnGroup() { GroupIndex = -1; }
     }
 
-    public class GridColumnCollection : Collection<GridColumn>
+    public class GridColumnCollection : OwnedCollection<GridColumn>
     {
-        private readonly ColumnView view;
-        internal GridColumnCollection(ColumnView view) { this.view = view; }
-
-        public void AddRange(GridColumn[] columns)
-        {
-            foreach (GridColumn column in columns) Add(column);
-        }
-
-        protected override void InsertItem(int index, GridColumn item)
-        {
-            base.InsertItem(index, item);
-            item.View = view;
-        }
+        internal GridColumnCollection(ColumnView view) : base(column => column.View = view) { }
     }
 }
 
@@ -147,6 +134,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private List<int> rows = new List<int>();
         private int focusedRowHandle = GridControl.InvalidRowHandle;
         private GridColumn focusedColumn;
+        private object focusedRow;
         private IBindingList boundList;
         private bool syncing;
 
@@ -223,7 +211,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 CloseEditor();
                 return;
             }
-            object focusedRow = GetFocusedRow();
+            object lastFocusedRow = focusedRow;
             IList list = List;
             PropertyDescriptorCollection properties = Properties;
             IEnumerable<int> indexes = Enumerable.Range(0, list != null ? list.Count : 0).Where(i => ActiveFilter.Fits(list[i], properties));
@@ -234,8 +222,10 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             rows = indexes.ToList();
             FillGrid(list, properties);
-            int handle = focusedRow != null ? rows.FindIndex(i => list[i] == focusedRow) : -1;
-            SetFocusedRow(handle >= 0 ? handle : rows.Count > 0 ? 0 : GridControl.InvalidRowHandle, focusedRow != null && handle < 0);
+            // The focused row keeps its focus; a removed one passes it to the row now in its place
+            int handle = lastFocusedRow != null ? rows.FindIndex(i => list[i] == lastFocusedRow) : -1;
+            if (handle < 0) handle = Math.Min(Math.Max(focusedRowHandle, 0), rows.Count - 1);
+            SetFocusedRow(handle >= 0 ? handle : GridControl.InvalidRowHandle, (handle >= 0 ? list[rows[handle]] : null) != lastFocusedRow);
             GridControl.ShowGroupedColumns(Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex));
         }
 
@@ -285,6 +275,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (handle == focusedRowHandle && !rowChanged) return;
             int prev = focusedRowHandle;
             focusedRowHandle = handle;
+            focusedRow = GetFocusedRow();
             if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(prev, handle));
         }
 

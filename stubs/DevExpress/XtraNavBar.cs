@@ -1,7 +1,6 @@
 // Stand-in for the DevExpress XtraNavBar control (DevExpress is not served here): group headers drawn on a
 // System.Windows.Forms control, with the expand / collapse behaviour the Navigator library relies on.
 using System;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -47,22 +46,9 @@ namespace DevExpress.XtraNavBar
         }
     }
 
-    public class NavBarGroupCollection : Collection<NavBarGroup>
+    public class NavBarGroupCollection : OwnedCollection<NavBarGroup>
     {
-        private readonly NavBarControl navBar;
-        internal NavBarGroupCollection(NavBarControl navBar) { this.navBar = navBar; }
-
-        public void AddRange(NavBarGroup[] groups)
-        {
-            foreach (NavBarGroup group in groups) Add(group);
-        }
-
-        protected override void InsertItem(int index, NavBarGroup item)
-        {
-            base.InsertItem(index, item);
-            item.NavBar = navBar;
-            navBar.Invalidate();
-        }
+        internal NavBarGroupCollection(NavBarControl navBar) : base(group => { group.NavBar = navBar; navBar.Invalidate(); }) { }
     }
 
     public class NavBarGroupEventArgs : EventArgs

@@ -156,6 +156,7 @@ namespace DevExpress.XtraEditors
         private bool collapsed;
         private SplitPanelVisibility panelVisibility;
         private int splitterPosition = 100;
+        private bool applying;
 
         public SplitContainerControl()
         {
@@ -163,7 +164,7 @@ namespace DevExpress.XtraEditors
             Panel2 = new SplitGroupPanel();
             split.Panel1.Controls.Add(Panel1);
             split.Panel2.Controls.Add(Panel2);
-            split.SplitterMoved += (s, e) => splitterPosition = split.SplitterDistance;
+            split.SplitterMoved += (s, e) => { if (!applying) splitterPosition = split.SplitterDistance; };
             split.SizeChanged += (s, e) => ApplySplitterPosition();
             Controls.Add(split);
         }
@@ -200,7 +201,10 @@ namespace DevExpress.XtraEditors
         {
             int min = Math.Max(Panel1.MinSize, split.Panel1MinSize);
             int max = split.Width - split.SplitterWidth - Math.Max(Panel2.MinSize, split.Panel2MinSize);
-            if (max >= min) split.SplitterDistance = Math.Max(min, Math.Min(splitterPosition, max));
+            if (max < min) return;
+            applying = true;
+            try { split.SplitterDistance = Math.Max(min, Math.Min(splitterPosition, max)); }
+            finally { applying = false; }
         }
 
         public void BeginInit() { }
@@ -442,8 +446,8 @@ namespace DevExpress.XtraEditors
     {
         public ControlNavigator()
         {
-            Height = 28;
-            WrapContents = false;
+            AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
             Buttons = new ControlNavigatorButtons(this);
             AddButton(Buttons.Append);
             AddButton(Buttons.Remove);

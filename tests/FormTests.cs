@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using DataModel;
 using DevExpress.XtraEditors;
@@ -78,6 +79,34 @@ namespace NavigatorTests
                 Assert.Same(fieldUnits, form.Contract.GetLink("UnitSystem").Target);
                 Assert.Equal(2, form.ChangesCount);
                 Assert.Contains("2 changes", form.Text);
+            }
+        }
+
+        [Fact]
+        public void ChangesMadeAnywhereAreShownByEveryViewOfTheObject()
+        {
+            using (MainForm form = Example.Show())
+            {
+                form.ucNavigator.ActiveItem = form.ucNavigator.Items[1];
+                DMObject casing = form.Contract.GetList("Products")[1];
+                DataGridView grid = Example.Find<GridControl>(form, "gc_Contract_Products").Controls.OfType<DataGridView>().First();
+                grid.CurrentCell = grid.Rows[1].Cells[0];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = "Cas";
+                form.Contract.SetValue("Number", "K-XYZ");
+                casing.SetValue("Name", "Casing 2");
+                casing.SetValue("Price", 900m);
+                form.Contract.GetLink("UnitSystem").Target.SetValue("Name", "SI units");
+                Assert.Equal("K-XYZ", Example.Find<TextEdit>(form, "te_Contract_Number").Controls[0].Text);
+                Assert.Equal("Casing 2", Example.Find<TreeList>(form, "tl_Contract_Products").Nodes[1].Text);
+                Assert.Equal("SI units", Example.Find<LookUpEdit>(form, "lue_Contract_UnitSystem").Controls[0].Text);
+                Assert.Equal(900m, grid.Rows[1].Cells[1].Value);
+                Assert.Equal("Cas", grid.EditingControl.Text);
+
+                // a freed form no longer follows the data
+                form.ucNavigator.FreeCustomControls();
+                form.Contract.SetValue("Number", "K-1");
+                Assert.Equal("K-XYZ", Example.Find<TextEdit>(form, "te_Contract_Number").EditValue);
             }
         }
 

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -35,6 +37,15 @@ namespace HandlersLibrary
         {
             DMObject.GetLink(RelationShip.Code).Target = value as DMObject;
         }
+        // Связь показывается заново при ее изменении и при изменении объектов, из которых ее выбирают
+        protected internal override void ReadModification(CustomModification modification)
+        {
+            if (DMObject != null && (modification.Object.Descriptor == RelationShip.Entity_1 || modification.Object == DMObject && modification is LinkChanged && (modification as LinkChanged).Desciptor == RelationShip))
+            {
+                Show();
+                Edit.Refresh();
+            }
+        }
         protected virtual void SetChoices(List<DMObject> choices)
         {
             (Edit as LookUpEdit).Properties.DataSource = choices;
@@ -51,12 +62,37 @@ namespace HandlersLibrary
         }
     }
 
-    // Грид компонент со списком зависимых объектов
-    public class hGridControl : CustomHandler
+    // Компонент со списком зависимых объектов
+    public abstract class hObjectList : CustomHandler
     {
-        private readonly HandlerBindingSource bindingSource = new HandlerBindingSource();
+        protected hObjectList(CustomForm form, Control control, RelationShip relationShip, BindingSource bindingSource) : base(form, control, relationShip)
+        {
+            BindingSource = bindingSource;
+        }
+        protected BindingSource BindingSource { get; private set; }
+        protected override void Show()
+        {
+            DMObjectList list = DMObject != null ? DMObject.GetList((Descriptor as RelationShip).Code) : null;
+            if (BindingSource.DataSource != list)
+                BindingSource.DataSource = list;
+        }
+        // Строка показывается заново, если изменен ее объект или объект в одной из ее колонок
+        protected internal override void ReadModification(CustomModification modification)
+        {
+            DMObjectList list = BindingSource.DataSource as DMObjectList;
+            if (list == null || modification is ObjectCreated || modification is ObjectDeleted)
+                return;
+            PropertyDescriptorCollection properties = list.GetItemProperties(null);
+            for (int i = 0; i < list.Count; i++)
+                if (list[i] == modification.Object || properties.Cast<PropertyDescriptor>().Any(pd => pd.GetValue(list[i]) == modification.Object))
+                    BindingSource.ResetItem(i);
+        }
+    }
 
-        public hGridControl(CustomForm form, GridControl gc, RelationShip relationShip) : base(form, gc, relationShip)
+    // Грид компонент со списком зависимых объектов
+    public class hGridControl : hObjectList
+    {
+        public hGridControl(CustomForm form, GridControl gc, RelationShip relationShip) : base(form, gc, relationShip, new HandlerBindingSource())
         {
             // Колонки связаны с атрибутами и связями строк по именам
             object descriptor = null;
@@ -65,13 +101,7 @@ namespace HandlersLibrary
                     foreach (GridColumn gcol in (bv as ColumnView).Columns)
                         if (ParseName(form.DataManager.DataModel, gcol.Name, ref descriptor) != eHandlerType.Unknown)
                             gcol.FieldName = descriptor is Attribute ? (descriptor as Attribute).Code : (descriptor as RelationShip).Code;
-            gc.DataSource = bindingSource;
-        }
-        protected override void Show()
-        {
-            DMObjectList list = DMObject != null ? DMObject.GetList((Descriptor as RelationShip).Code) : null;
-            if (bindingSource.DataSource != list)
-                bindingSource.DataSource = list;
+            gc.DataSource = BindingSource;
         }
     }
 
@@ -79,19 +109,11 @@ namespace HandlersLibrary
     public class TreeListBindingSource : BindingSource { }
 
     // Дерево со списком зависимых объектов
-    public class hTreeList : CustomHandler
+    public class hTreeList : hObjectList
     {
-        private readonly TreeListBindingSource bindingSource = new TreeListBindingSource();
-
-        public hTreeList(CustomForm form, TreeList tl, RelationShip relationShip) : base(form, tl, relationShip)
+        public hTreeList(CustomForm form, TreeList tl, RelationShip relationShip) : base(form, tl, relationShip, new TreeListBindingSource())
         {
-            tl.DataSource = bindingSource;
-        }
-        protected override void Show()
-        {
-            DMObjectList list = DMObject != null ? DMObject.GetList((Descriptor as RelationShip).Code) : null;
-            if (bindingSource.DataSource != list)
-                bindingSource.DataSource = list;
+            tl.DataSource = BindingSource;
         }
     }
 }

@@ -31,6 +31,11 @@ namespace HandlersLibrary.DevExp
                 reading = false;
             }
         }
+        protected internal override void ReadModification(CustomModification modification)
+        {
+            if (DMObject != null && modification.Object == DMObject && modification is ValueChanged && (modification as ValueChanged).Desciptor == Descriptor)
+                Show();
+        }
         protected virtual object ReadValue()
         {
             return DMObject.GetValue((Descriptor as Kernel.Description.Attribute).Code);

@@ -83,6 +83,12 @@ namespace Navigator
         {
             return true;
         }
+        // Изменение данных показывает только неосвобожденная форма
+        protected override void ReadModification(CustomModification aModification)
+        {
+            if (!IsFree)
+                base.ReadModification(aModification);
+        }
         // Получение информации об объекте данных
         public override object GetFunctionValue(string aCode, DMObject aObject)
         {

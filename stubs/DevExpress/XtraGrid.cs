@@ -199,7 +199,23 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void List_ListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType != ListChangedType.ItemChanged) RefreshData();
+            if (e.ListChangedType == ListChangedType.ItemChanged) RefreshRow(e.NewIndex);
+            else RefreshData();
+        }
+
+        // A changed row shows its new values; the editor of a cell being typed in keeps its text
+        private void RefreshRow(int dataSourceIndex)
+        {
+            int handle = rows.IndexOf(dataSourceIndex);
+            if (GridControl == null || GridControl.MainView != this || handle < 0 || handle >= Grid.Rows.Count) return;
+            PropertyDescriptorCollection properties = Properties;
+            syncing = true;
+            try
+            {
+                foreach (DataGridViewCell cell in Grid.Rows[handle].Cells)
+                    cell.Value = GetValue(List[dataSourceIndex], (GridColumn)cell.OwningColumn.Tag, properties);
+            }
+            finally { syncing = false; }
         }
 
         // Rows of the data source that pass the filter, ordered by the grouped columns

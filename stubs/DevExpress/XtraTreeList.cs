@@ -65,6 +65,9 @@ namespace DevExpress.XtraTreeList
         private void DataSource_ListChanged(object sender, ListChangedEventArgs e)
         {
             if (e.ListChangedType != ListChangedType.ItemChanged) RefreshNodes();
+            // A changed row's node shows its new text
+            else if (e.NewIndex < Nodes.Count)
+                Nodes[e.NewIndex].Text = Convert.ToString((ListBindingHelper.GetList(dataSource) as IList)[e.NewIndex]);
         }
 
         private void RefreshNodes()

@@ -17,8 +17,21 @@ namespace Kernel.Edit
     {
         private readonly List<CustomHandler> handlers = new List<CustomHandler>();
         private DMObject dmObject;
+        private DataManager dataManager;
 
-        public DataManager DataManager { get; set; }
+        // Изменения данных менеджера показывают компоненты формы
+        public DataManager DataManager
+        {
+            get { return dataManager; }
+            set
+            {
+                if (dataManager != null)
+                    dataManager.DataChanged -= DataManager_DataChanged;
+                dataManager = value;
+                if (dataManager != null)
+                    dataManager.DataChanged += DataManager_DataChanged;
+            }
+        }
         // Объект формы: при установке все обработчики показывают свои объекты
         public DMObject Object
         {
@@ -74,6 +87,23 @@ namespace Kernel.Edit
         public CustomHandler GetHandler(Control control)
         {
             return handlers.Find(ch => ch.Control == control);
+        }
+
+        private void DataManager_DataChanged(object sender, CustomModification modification)
+        {
+            ReadModification(modification);
+        }
+        // Каждый обработчик перечитывает изменение, если показывает измененный объект
+        protected virtual void ReadModification(CustomModification aModification)
+        {
+            foreach (CustomHandler ch in handlers)
+                ch.ReadModification(aModification);
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                DataManager = null;
+            base.Dispose(disposing);
         }
 
         protected virtual void AfterReadObject() { }

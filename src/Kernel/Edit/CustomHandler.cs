@@ -35,6 +35,8 @@ namespace Kernel.Edit
             Show();
         }
         protected virtual void Show() { }
+        // Изменение данных: компонент показывает его, если оно касается показываемого объекта
+        protected internal virtual void ReadModification(CustomModification modification) { }
 
         // Имя компонента или колонки: <префикс>_<код сущности>_<код атрибута, связи или списка>
         public static eHandlerType ParseName(Model model, string name, ref object descriptor)

@@ -38,7 +38,7 @@ namespace NavigatorTests
         // Raises a control's protected On… event as a mouse or keyboard would
         public static void Raise(Control control, string method, EventArgs e)
         {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
 
         // Removes the settings files that item forms of the assembly saved

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using DataModel;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -41,11 +42,32 @@ namespace NavigatorTests
                 Assert.Same(products.Last, view.GetFocusedRow());
 
                 DMObject casing = products[1];
-                view.FocusedRowHandle = 1;
+                DataGridView grid = gc.Controls.OfType<DataGridView>().First();
+                Example.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, grid.GetRowDisplayRectangle(1, false).Y + 5, 0));
                 buttons.DoClick(buttons.Remove);
                 Assert.DoesNotContain(casing, products);
                 Assert.Same(products[1], view.GetFocusedRow());
                 Assert.Equal(6, form.ChangesCount);
+            }
+        }
+
+        [Fact]
+        public void TypingInAButtonEditorCellKeepsEveryKeyAndEnterWritesIt()
+        {
+            using (MainForm form = Example.Show())
+            {
+                form.ucNavigator.ActiveItem = form.ucNavigator.Items[1];
+                GridControl gc = Example.Find<GridControl>(form, "gc_Contract_Products");
+                ColumnView view = (ColumnView)gc.MainView;
+                view.FocusedRowHandle = 1;
+                view.FocusedColumn = view.Columns.First(c => c.Name == "gcol_Product_Datasheet");
+                Example.Raise(gc.Controls.OfType<DataGridView>().First(), "OnKeyPress", new KeyPressEventArgs('S'));
+                TextBox typed = view.ActiveEditor.Controls.OfType<TextBox>().First();
+                typed.SelectedText = "eamless";
+                Example.Raise(typed, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Application.DoEvents();
+                Assert.Null(view.ActiveEditor);
+                Assert.Equal("Seamless", form.Contract.GetList("Products")[1].GetValue("Datasheet"));
             }
         }
 

@@ -200,10 +200,17 @@ namespace DevExpress.XtraEditors
         private void ApplySplitterPosition()
         {
             int min = Math.Max(Panel1.MinSize, split.Panel1MinSize);
-            int max = split.Width - split.SplitterWidth - Math.Max(Panel2.MinSize, split.Panel2MinSize);
+            int min2 = Math.Max(Panel2.MinSize, split.Panel2MinSize);
+            int max = split.Width - split.SplitterWidth - min2;
             if (max < min) return;
             applying = true;
-            try { split.SplitterDistance = Math.Max(min, Math.Min(splitterPosition, max)); }
+            try
+            {
+                split.SplitterDistance = Math.Max(min, Math.Min(splitterPosition, max));
+                // The user's drag keeps to the panels' minimum sizes too
+                split.Panel1MinSize = min;
+                split.Panel2MinSize = min2;
+            }
             finally { applying = false; }
         }
 
@@ -241,6 +248,7 @@ namespace DevExpress.XtraEditors
             Editor = CreateEditor();
             Editor.Dock = DockStyle.Fill;
             Editor.Leave += (s, e) => CommitEditor();
+            Editor.KeyDown += (s, e) => OnKeyDown(e);
             Controls.Add(Editor);
             Size = new Size(150, 21);
         }
@@ -259,6 +267,13 @@ namespace DevExpress.XtraEditors
         {
             base.OnGotFocus(e);
             Editor.Focus();
+        }
+
+        // Typed text replaces the editor's text; the caret stays after it
+        internal void Type(string text)
+        {
+            Editor.Text = text;
+            ((TextBox)Editor).Select(text.Length, 0);
         }
     }
 

@@ -332,17 +332,27 @@ namespace DevExpress.XtraGrid.Views.Base
                 Grid.BeginEdit(true);
                 return;
             }
-            CloseEditor();
+            if (ActiveEditor != null) return;
             ButtonEdit editor = new ButtonEdit(item) { Tag = item };
             editor.EditValue = GetValue(GetFocusedRow(), focusedColumn, Properties);
             Rectangle bounds = Grid.GetCellDisplayRectangle(Grid.CurrentCell.ColumnIndex, Grid.CurrentCell.RowIndex, false);
             bounds.Offset(Grid.Location);
             editor.Bounds = bounds;
             editor.Leave += (s, e) => CloseEditor();
+            editor.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) Grid.Focus(); };
             GridControl.Controls.Add(editor);
             editor.BringToFront();
             editor.Focus();
             ActiveEditor = editor;
+        }
+
+        // A key typed on a button editor's cell opens the editor with the typed text in place of the value
+        internal void Grid_KeyPress(KeyPressEventArgs e)
+        {
+            if (char.IsControl(e.KeyChar) || focusedColumn == null || !(focusedColumn.ColumnEdit is RepositoryItemButtonEdit)) return;
+            ShowEditor();
+            ((TextEdit)ActiveEditor).Type(e.KeyChar.ToString());
+            e.Handled = true;
         }
 
         public override void CloseEditor()
@@ -446,6 +456,8 @@ namespace DevExpress.XtraGrid
             EmbeddedNavigator = new ControlNavigator { Dock = DockStyle.Bottom, NavigatableControl = this };
             Grid.CurrentCellChanged += (s, e) => View.Grid_CurrentCellChanged();
             Grid.CellValueChanged += (s, e) => View.Grid_CellValueChanged(e);
+            Grid.MouseDown += Grid_MouseDown;
+            Grid.KeyPress += (s, e) => View.Grid_KeyPress(e);
             Grid.CellBeginEdit += Grid_CellBeginEdit;
             Grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
             Grid.DataError += (s, e) => e.ThrowException = false;
@@ -499,6 +511,13 @@ namespace DevExpress.XtraGrid
                 e.Cancel = true;
                 BeginInvoke(new MethodInvoker(View.ShowEditor));
             }
+        }
+
+        // A click on a row's header focuses the row
+        private void Grid_MouseDown(object sender, MouseEventArgs e)
+        {
+            DataGridView.HitTestInfo hit = Grid.HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.RowHeader) View.FocusedRowHandle = hit.RowIndex;
         }
 
         // With the group panel shown, a click on a column header groups the rows by that column

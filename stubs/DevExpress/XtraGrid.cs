@@ -349,7 +349,7 @@ namespace DevExpress.XtraGrid.Views.Base
         // A key typed on a button editor's cell opens the editor with the typed text in place of the value
         internal void Grid_KeyPress(KeyPressEventArgs e)
         {
-            if (char.IsControl(e.KeyChar) || focusedColumn == null || !(focusedColumn.ColumnEdit is RepositoryItemButtonEdit)) return;
+            if (char.IsControl(e.KeyChar) || Grid.CurrentCell == null || focusedColumn == null || !(focusedColumn.ColumnEdit is RepositoryItemButtonEdit)) return;
             ShowEditor();
             ((TextEdit)ActiveEditor).Type(e.KeyChar.ToString());
             e.Handled = true;

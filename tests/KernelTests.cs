@@ -59,6 +59,11 @@ namespace NavigatorTests
                 Assert.Equal(-1, created.Index);
                 Assert.DoesNotContain(created, form.DM.GetObjects(created.Descriptor));
                 Assert.Same(created, Assert.IsType<ObjectDeleted>(raised[2]).Object);
+
+                DMObject pipe = products[0];
+                products.Clear();
+                Assert.Empty(form.DM.GetObjects(pipe.Descriptor));
+                Assert.Same(pipe, Assert.IsType<ObjectDeleted>(raised[5]).Object);
             }
         }
 

@@ -39,6 +39,11 @@ namespace Kernel.Data
             Owner.DataManager.GetObjects(removed.Descriptor).Remove(removed);
             Owner.DataManager.OnDataChanged(new ObjectDeleted(removed));
         }
+        protected override void ClearItems()
+        {
+            while (Count > 0)
+                RemoveItem(Count - 1);
+        }
 
         public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
         {

@@ -173,8 +173,8 @@ namespace Navigator
         }
         private Type GetTypeNavItemControl(string name)
         {
-            foreach (Assembly myAssemly in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (Type myType in myAssemly.GetTypes())
+            foreach (Assembly myAssembly in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Type myType in myAssembly.GetTypes())
                     if (myType.Name.Equals(name)) return myType;
             return null;
         }
@@ -392,7 +392,7 @@ namespace Navigator
                     {
                         if ((NextGroup.Tag is string) && (NextGroup.Tag as string).Trim().Length > 0)
                         {
-                            NextGroup.Tag = this.FindGroupContainerControl((NextGroup.Tag.ToString().ToString()).Trim(), this.TreeItems.ItemsControl());
+                            NextGroup.Tag = this.FindGroupContainerControl(NextGroup.Tag.ToString().Trim(), this.TreeItems.ItemsControl());
                         }
                     }
                 }

@@ -144,10 +144,10 @@ namespace Navigator
         {
             get
             {
-                string Name = Assembly.GetAssembly(GetType()).ManifestModule.Name;
-                if (Name.LastIndexOf(".") > 0)
-                    Name = Name.Remove(Name.LastIndexOf("."));
-                return string.Format("{0}\\{1}", Application.LocalUserAppDataPath, Name);
+                string assemblyName = Assembly.GetAssembly(GetType()).ManifestModule.Name;
+                if (assemblyName.LastIndexOf(".") > 0)
+                    assemblyName = assemblyName.Remove(assemblyName.LastIndexOf("."));
+                return string.Format("{0}\\{1}", Application.LocalUserAppDataPath, assemblyName);
             }
         }
         
@@ -724,8 +724,8 @@ namespace Navigator
         // Обработчик события перерисовки кнопок
         private void GridEmbeddedNavigator_UpdateCustomButtons(ControlNavigator sender)
         {
-            GridControl cw = sender != null && sender.NavigatableControl != null? sender.NavigatableControl as GridControl: null;
-            ColumnView view = cw != null && cw.MainView != null ? cw.MainView as ColumnView : null;
+            GridControl gc = sender != null && sender.NavigatableControl != null? sender.NavigatableControl as GridControl: null;
+            ColumnView view = gc != null && gc.MainView != null ? gc.MainView as ColumnView : null;
             if (sender != null && sender.Buttons != null && sender.Buttons.CustomButtons != null)
                 foreach (NavigatorCustomButton button in sender.Buttons.CustomButtons)
                 {
